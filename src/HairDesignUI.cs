@@ -1,0 +1,9 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// All behaviour comes from GameUIKit.
+/// </summary>
+public class HairDesignUI : GameUIKit {
+
+}

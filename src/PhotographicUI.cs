@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// UI controller for the photo stage scene.
+/// </summary>
+public class PhotographicUI : GameUIKit 
+{
+
+}
