@@ -118,7 +118,7 @@ public class CommonUtility : MonoBehaviour
         SaveTextureToLocal(texture2, saveName);
 
     }
-    public static Texture2D GetCameraCaptureTexture(Camera camera, Vector2 renderSize, Vector2 saveFromPos, Vector2 saveSize, float scale)
+    public static Texture2D GetCameraCaptureTexture(Camera camera, Vector2 renderSize, Vector2 saveFromPos, Vector2 saveSize, float scale = 1f)
     {
 
         // Every size and offset is multiplied by scale: renderSize 1024x768 with scale 2 renders

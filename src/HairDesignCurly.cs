@@ -1,4 +1,4 @@
-using CallbackType;
+using static CallbackType;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using CallbackType;
+using static CallbackType;
 
 /// <summary>
 /// Drives the scissors and grow tools. Each section parent holds children named "Short", "Middle"

@@ -5,7 +5,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Spine.Unity;
-using CallbackType;
+using static CallbackType;
 
 /// <summary>
 /// Level-select map that scrolls along one axis, tints levels by progress, plays an intro scroll to

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using CallbackType;
+using static CallbackType;
 using System.Collections.Generic;
 using DG.Tweening;
 using System.Collections;
