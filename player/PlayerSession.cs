@@ -132,8 +132,34 @@ public class PlayerSession
 			SpriteRenderer s = (SpriteRenderer)c;
 			return " enabled=" + s.enabled + " sprite=" + (s.sprite != null ? s.sprite.name : "none") + " color=" + s.color;
 		}
+		if (c is Spine.Unity.SkeletonAnimation)
+		{
+			Spine.Unity.SkeletonAnimation s = (Spine.Unity.SkeletonAnimation)c;
+			return " enabled=" + s.enabled + " animation=" + s.AnimationState.GetCurrent(0) + Slots(s.Skeleton);
+		}
+		if (c is Spine.Unity.SkeletonGraphic)
+		{
+			Spine.Unity.SkeletonGraphic g = (Spine.Unity.SkeletonGraphic)c;
+			return " enabled=" + g.enabled + " animation=" + g.AnimationState.GetCurrent(0) + " color=" + g.color;
+		}
 		if (c is Transform) return null;
 		Behaviour b = c as Behaviour;
 		return b != null ? " enabled=" + b.enabled : "";
+	}
+
+	/// <summary> Each shown slot's attachment, or the texture swapped in (with a tint shader's hue). </summary>
+	static string Slots(Spine.Skeleton skeleton)
+	{
+		string text = "";
+		foreach (Spine.Slot slot in skeleton.Slots)
+		{
+			if (slot.Attachment == null) continue;
+			Spine.RegionAttachment region = slot.Attachment as Spine.RegionAttachment;
+			Spine.AtlasRegion atlas = region != null ? region.RendererObject as Spine.AtlasRegion : null;
+			Material m = atlas != null ? atlas.page.rendererObject as Material : null;
+			text += " " + slot + "=" + (m == null ? slot.Attachment.Name : m.mainTexture.name
+				+ (m.shader.name.EndsWith("/Default") ? "" : "(" + m.shader.name + " hue=" + m.GetFloat("_Hue") + ")"));
+		}
+		return text;
 	}
 }

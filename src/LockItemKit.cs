@@ -1,7 +1,9 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// The lock state of a bench tool: a lock icon shown while the tool is locked.
+/// The lock state of a bench tool: a lock icon shown, and the tool's image taking no input, while
+/// the tool is locked.
 /// </summary>
 public class LockItemKit : MonoBehaviour
 {
@@ -17,6 +19,10 @@ public class LockItemKit : MonoBehaviour
 	{
 		if (_lockIcon) {
 			_lockIcon.SetActive(isLock);
+		}
+		Image image = GetComponent<Image>();
+		if (image) {
+			image.raycastTarget = !isLock;
 		}
 	}
 

@@ -284,7 +284,8 @@ namespace UnityEngine
 			}
 		}
 
-		internal static GameObject BuildAsset(Func<GameObject> build)
+		/// <summary> Builds a prefab asset: it gets no lifecycle and is not part of any scene. </summary>
+		public static GameObject Asset(Func<GameObject> build)
 		{
 			_assetDepth++;
 			try { return build(); }

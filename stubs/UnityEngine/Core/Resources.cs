@@ -18,11 +18,12 @@ namespace UnityEngine
 		public static Object Load(string path, Type type)
 		{
 			Func<GameObject> build;
-			if (_prefabBuilders.TryGetValue(path, out build))
+			bool wantsPrefab = type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type);
+			if (wantsPrefab && _prefabBuilders.TryGetValue(path, out build))
 			{
-				GameObject prefab = (GameObject)Cached(path, () => EngineHost.BuildAsset(build));
+				GameObject prefab = (GameObject)Cached(path, () => EngineHost.Asset(build));
 				if (type.IsAssignableFrom(typeof(GameObject))) return prefab;
-				return typeof(Component).IsAssignableFrom(type) ? prefab.GetComponent(type) : null;
+				return prefab.GetComponent(type);
 			}
 			if (type == typeof(Sprite)) return Cached(path + "|sprite", () => Sprite.Placeholder(path));
 			if (type == typeof(Texture2D) || type == typeof(Texture)) return Cached(path + "|texture", () => Texture2D.Placeholder(path));
