@@ -127,7 +127,7 @@ public static class Scaffold
 	/// A sticker tool (ToolDecorations): stickers go under "Stickers" in the world and stay only when
 	/// dropped on the area (a UI-layer collider of the given size). Its item prefab is the sticker:
 	/// a sprite with a box collider, SpriteDrag, and ToolEditDrag with its close, scale and rotate
-	/// buttons.
+	/// buttons at the corners (scaling is measured against the scale button's first distance).
 	/// </summary>
 	public static ToolDecorations Stickers(string name, Transform parent, Vector3 areaPosition, Vector2 areaSize)
 	{
@@ -154,9 +154,9 @@ public static class Scaffold
 		SpriteDrag drag = sticker.gameObject.AddComponent<SpriteDrag>();
 		ToolEditDrag edit = sticker.gameObject.AddComponent<ToolEditDrag>();
 		edit._dragTarget = drag;
-		edit._colliderClose = Build.Sprite("Close", sticker.transform).gameObject.AddComponent<CircleCollider2D>();
-		edit._colliderScale = Build.Sprite("Scale", sticker.transform).gameObject.AddComponent<CircleCollider2D>();
-		edit._colliderRotate = Build.Sprite("Rotate", sticker.transform).gameObject.AddComponent<CircleCollider2D>();
+		edit._colliderClose = Build.Sprite("Close", sticker.transform, -1f, 1f).gameObject.AddComponent<CircleCollider2D>();
+		edit._colliderScale = Build.Sprite("Scale", sticker.transform, 1f, 1f).gameObject.AddComponent<CircleCollider2D>();
+		edit._colliderRotate = Build.Sprite("Rotate", sticker.transform, 1f, -1f).gameObject.AddComponent<CircleCollider2D>();
 		return sticker.gameObject;
 	}
 }
