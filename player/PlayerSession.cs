@@ -48,6 +48,12 @@ public class PlayerSession
 		string[] a = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 		if (a.Length == 0 || a[0].StartsWith("#")) return;
 		EngineHost.Print("> " + line.Trim());
+		try { Command(a); }
+		catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) { EngineHost.Print("[player] " + e.Message); }
+	}
+
+	void Command(string[] a)
+	{
 		switch (a[0])
 		{
 			case "wait": EngineHost.Run(F(a[1])); break;
