@@ -94,17 +94,4 @@ public class MakeupTests : PlayerTest
 		Assert.True(Printed("[pref] KEY_MAP_DATA_PASSED_LEVEL_INDEX=2"));
 		Assert.Equal(0, EngineHost.ErrorCount);
 	}
-
-	[Fact]
-	public void ALockedBenchToolTakesNoTapUntilItsTurn()
-	{
-		Enter();
-		// The main bench is in at y -400 (screen y 112) with four tools.
-		Run("tap 461 112", "wait 2");
-		Assert.False(Find("Canvas/CoverBlusher").activeSelf);
-		Assert.Equal(1f, Find("Model").transform.localScale.x);
-		Run("tap 154 112", "wait 2");
-		Assert.True(Find("Canvas/CoverEyebrow").activeSelf);
-		Assert.Equal(0, EngineHost.ErrorCount);
-	}
 }

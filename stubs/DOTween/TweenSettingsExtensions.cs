@@ -81,12 +81,6 @@ namespace DG.Tweening
 			return s;
 		}
 
-		public static Sequence Insert(this Sequence s, float atPosition, Tween t)
-		{
-			s.DoInsert(atPosition, t);
-			return s;
-		}
-
 		/// <summary> Extends the sequence by an empty interval. </summary>
 		public static Sequence AppendInterval(this Sequence s, float interval)
 		{

@@ -154,12 +154,6 @@ namespace Spine
 			Loop = loop;
 		}
 
-		/// <summary>True once a non-looping entry reached its end, or a looping one finished a loop.</summary>
-		public bool IsComplete
-		{
-			get { return TrackTime >= Animation.Duration; }
-		}
-
 		internal void OnEvent(Event e)
 		{
 			if (Event != null) Event(this, e);

@@ -21,7 +21,6 @@ namespace Spine
 	public class AtlasRegion
 	{
 		public AtlasPage page;
-		public string name;
 		public int width, height;
 		public int originalWidth, originalHeight;
 		public bool rotate;

@@ -33,11 +33,6 @@ namespace Spine
 			return animation;
 		}
 
-		public SlotData FindSlot(string name)
-		{
-			return Slots.Find(s => s.Name == name);
-		}
-
 		public Animation FindAnimation(string name)
 		{
 			return Animations.Find(a => a.Name == name);

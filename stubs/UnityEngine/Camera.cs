@@ -10,7 +10,6 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		/// <summary>Where Render would draw; null is the screen.</summary>
 		public RenderTexture targetTexture;
 

@@ -55,9 +55,6 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode key) { return _keysDown.Contains(key); }
 
-		/// <summary>A host key is a tap: held only in the frame it goes down.</summary>
-		public static bool GetKey(KeyCode key) { return _keysDown.Contains(key); }
-
 		public static bool GetMouseButtonDown(int button) { return button == 0 && _pressedThisFrame; }
 
 		public static bool GetMouseButton(int button) { return button == 0 && _pressed; }
@@ -66,9 +63,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Host API
-		/// <summary>Moves the pointer (pressed or not) to a screen point.</summary>
-		public static void SetMouse(Vector2 screen) { Enqueue(Kind.Move, screen, null); }
-
 		/// <summary>Presses at a screen point; with a target, the events go to it as if the raycast had hit it.</summary>
 		public static void PointerDown(Vector2 screen, GameObject target = null) { Enqueue(Kind.Down, screen, target); }
 
@@ -85,9 +79,6 @@ namespace UnityEngine
 			Enqueue(Kind.Down, null, target);
 			Enqueue(Kind.Up, null, null);
 		}
-
-		/// <summary>Whether queued input still waits for a frame.</summary>
-		public static bool HasPendingInput { get { return _actions.Count > 0 || _queuedKeys.Count > 0; } }
 		#endregion
 
 		#region Frame

@@ -7,7 +7,7 @@ using System.Text;
 namespace UnityEngine
 {
 	/// <summary>
-	/// Int, float and string values by key. Loaded on first use from PlayerPrefs.txt in
+	/// Int values by key. Loaded on first use from PlayerPrefs.txt in
 	/// Application.persistentDataPath (again after an EngineHost reset); written there by Save only.
 	/// </summary>
 	public static class PlayerPrefs
@@ -31,40 +31,6 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value) { Set(key, value); }
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			object value = Get(key);
-			return value is float ? (float)value : defaultValue;
-		}
-
-		public static void SetFloat(string key, float value) { Set(key, value); }
-
-		public static string GetString(string key, string defaultValue = "")
-		{
-			object value = Get(key);
-			return value is string ? (string)value : defaultValue;
-		}
-
-		public static void SetString(string key, string value) { Set(key, value ?? ""); }
-
-		public static bool HasKey(string key)
-		{
-			Load();
-			return _values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Load();
-			_values.Remove(key);
-		}
-
-		public static void DeleteAll()
-		{
-			Load();
-			_values.Clear();
-		}
-
 		/// <summary>Writes every value to the file (nothing without a persistent data path).</summary>
 		public static void Save()
 		{
@@ -74,9 +40,7 @@ namespace UnityEngine
 			List<string> lines = new List<string>();
 			foreach (string key in SortedKeys())
 			{
-				object value = _values[key];
-				string type = value is int ? "i" : value is float ? "f" : "s";
-				lines.Add(type + "\t" + Escape(key) + "\t" + Escape(Format(value)));
+				lines.Add("i\t" + Escape(key) + "\t" + Escape(Format(_values[key])));
 			}
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
 			File.WriteAllLines(path, lines);
@@ -121,7 +85,7 @@ namespace UnityEngine
 			return string.IsNullOrEmpty(dir) ? null : Path.Combine(dir, FileName);
 		}
 
-		/// <summary>Reads the file once: lines of type (i, f, s), key and value, tab-separated and escaped.</summary>
+		/// <summary>Reads the file once: lines of type (i), key and value, tab-separated and escaped.</summary>
 		static void Load()
 		{
 			if (_loaded) return;
@@ -136,8 +100,6 @@ namespace UnityEngine
 				string key = Unescape(parts[1]);
 				string text = Unescape(parts[2]);
 				if (parts[0] == "i") _values[key] = int.Parse(text, CultureInfo.InvariantCulture);
-				else if (parts[0] == "f") _values[key] = float.Parse(text, CultureInfo.InvariantCulture);
-				else _values[key] = text;
 			}
 		}
 
@@ -149,9 +111,7 @@ namespace UnityEngine
 
 		static string Format(object value)
 		{
-			if (value is float) return ((float)value).ToString("R", CultureInfo.InvariantCulture);
-			if (value is int) return ((int)value).ToString(CultureInfo.InvariantCulture);
-			return (string)value;
+			return ((int)value).ToString(CultureInfo.InvariantCulture);
 		}
 
 		static string Escape(string text)

@@ -31,24 +31,18 @@ namespace UnityEngine
         [SerializeField] AudioClip _clip;
         [SerializeField] float _volume = 1f;
         [SerializeField] bool _loop;
-        [SerializeField] bool _mute;
 
         bool _started;
-        bool _paused;
         float _startTime;
-        float _pausedAt;
-        float _oneShotEnd = -1f;
 
         public AudioClip clip { get { return _clip; } set { _clip = value; } }
         public float volume { get { return _volume; } set { _volume = Mathf.Clamp01(value); } }
         public bool loop { get { return _loop; } set { _loop = value; } }
-        /// <summary>A muted source still plays (and prints); it is only silent.</summary>
-        public bool mute { get { return _mute; } set { _mute = value; } }
 
-        /// <summary>True while the clip plays (not paused; a non-looping one until its length has passed) or a one-shot is still sounding.</summary>
+        /// <summary>True while the clip plays (a non-looping one until its length has passed).</summary>
         public bool isPlaying
         {
-            get { return (!_paused && ClipSounding()) || Time.time < _oneShotEnd; }
+            get { return ClipSounding(); }
         }
 
         /// <summary>Starts the clip from the beginning. A source without a clip, disabled or on an inactive object does not play.</summary>
@@ -56,7 +50,6 @@ namespace UnityEngine
         {
             if (_clip == null || !isActiveAndEnabled) return;
             _started = true;
-            _paused = false;
             _startTime = Time.time;
             EngineHost.Print("[sound] " + _clip.name + (_loop ? " (loop)" : ""));
         }
@@ -65,38 +58,14 @@ namespace UnityEngine
         {
             if (ClipSounding()) EngineHost.Print("[stop] " + _clip.name);
             _started = false;
-            _paused = false;
-            _oneShotEnd = -1f;
         }
 
-        /// <summary>Holds the clip where it is; the next Play starts it again.</summary>
-        public void Pause()
-        {
-            if (!_started || _paused) return;
-            _paused = true;
-            _pausedAt = Time.time;
-        }
-
-        /// <summary>Plays a clip once beside the source's own clip, at volume times the source's volume.</summary>
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null || !isActiveAndEnabled) return;
-            _oneShotEnd = Mathf.Max(_oneShotEnd, Time.time + clip.length);
-            EngineHost.Print("[sound] " + clip.name);
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        /// <summary>The clip was started, not stopped, and has not yet run out (paused counts as not run out).</summary>
+        /// <summary>The clip was started, not stopped, and has not yet run out.</summary>
         bool ClipSounding()
         {
             if (!_started || _clip == null) return false;
             if (_loop) return true;
-            float played = (_paused ? _pausedAt : Time.time) - _startTime;
-            return played < _clip.length;
+            return Time.time - _startTime < _clip.length;
         }
     }
 }

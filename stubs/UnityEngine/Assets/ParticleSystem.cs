@@ -17,10 +17,5 @@ namespace UnityEngine
         {
             _playing = false;
         }
-
-        /// <summary>Removes the live particles; there are none to remove.</summary>
-        public void Clear()
-        {
-        }
     }
 }

@@ -61,7 +61,6 @@ namespace UnityEngine
         [SerializeField] Sprite _sprite;
         [SerializeField] Color _color = new Color(1f, 1f, 1f, 1f);
         [SerializeField] Vector2 _size = new Vector2(1f, 1f);
-        [SerializeField] bool _flipX;
 
         /// <summary>A new sprite renderer draws with the shared "Sprites-Default" material, as in Unity.</summary>
         public SpriteRenderer()
@@ -91,33 +90,5 @@ namespace UnityEngine
 
         public Color color { get { return _color; } set { _color = value; } }
         public Vector2 size { get { return _size; } set { _size = value; } }
-        public bool flipX { get { return _flipX; } set { _flipX = value; } }
-
-        /// <summary>World-space box around the sprite (empty at the position when there is no sprite).</summary>
-        public Bounds bounds
-        {
-            get
-            {
-                if (_sprite == null) return new Bounds(transform.position, Vector3.zero);
-                Bounds local = _sprite.bounds;
-                Vector3 lo = local.min, hi = local.max;
-                if (_flipX)
-                {
-                    float l = -hi.x;
-                    hi.x = -lo.x;
-                    lo.x = l;
-                }
-                var corners = new Vector3[]
-                {
-                    transform.TransformPoint(new Vector3(lo.x, lo.y, 0f)),
-                    transform.TransformPoint(new Vector3(hi.x, lo.y, 0f)),
-                    transform.TransformPoint(new Vector3(lo.x, hi.y, 0f)),
-                    transform.TransformPoint(new Vector3(hi.x, hi.y, 0f)),
-                };
-                Bounds world = Bounds.FromPoints(corners);
-                world.size = new Vector3(world.size.x, world.size.y, local.size.z);
-                return world;
-            }
-        }
     }
 }

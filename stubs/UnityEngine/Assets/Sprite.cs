@@ -31,11 +31,6 @@ namespace UnityEngine
             return Create(texture, rect, pivot, pixelsPerUnit, 0);
         }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return Create(texture, rect, pivot, 100f, 0);
-        }
-
         /// <summary>Missing art: the whole placeholder texture (white 100x100), pivot in the centre, 100 pixels per unit.</summary>
         internal static Sprite Placeholder(string path)
         {
@@ -47,9 +42,6 @@ namespace UnityEngine
 
         public Texture2D texture { get { return _texture; } }
         public Rect rect { get { return _rect; } }
-        /// <summary>In pixels from the rect's bottom left corner.</summary>
-        public Vector2 pivot { get { return _pivot; } }
-        public float pixelsPerUnit { get { return _pixelsPerUnit; } }
 
         /// <summary>Local-space box in world units around the pivot (depth 0.2, as Unity gives sprites).</summary>
         public Bounds bounds

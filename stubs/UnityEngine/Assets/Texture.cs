@@ -104,24 +104,11 @@ namespace UnityEngine
             return (Color[])_data.Clone();
         }
 
-        /// <summary>Pixel (x, y) counted from the bottom left; coordinates outside are clamped to the edge.</summary>
-        public Color GetPixel(int x, int y)
-        {
-            return At(x, y);
-        }
-
         public void SetPixels(Color[] colors)
         {
             if (colors == null || colors.Length != _data.Length)
                 throw new ArgumentException("SetPixels needs " + _data.Length + " colors for a " + _width + "x" + _height + " texture");
             Array.Copy(colors, _data, _data.Length);
-        }
-
-        /// <summary>Sets pixel (x, y) counted from the bottom left; coordinates outside are ignored.</summary>
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= _width || y >= _height) return;
-            _data[y * _width + x] = color;
         }
 
         /// <summary>
@@ -178,11 +165,6 @@ namespace UnityEngine
                 new StbImageWriteSharp.ImageWriter().WriteJpg(ToBytes(), _width, _height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream, quality);
                 return stream.ToArray();
             }
-        }
-
-        public byte[] EncodeToJPG()
-        {
-            return EncodeToJPG(75);
         }
 
         /// <summary>Decodes PNG or JPEG bytes into this texture, which takes the image's size. False if the bytes are no image.</summary>

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): Component, Behaviour and MonoBehaviour with coroutines and Invoke.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -10,17 +9,12 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return _gameObject; } }
 		public Transform transform { get { return _gameObject._transform; } }
-		public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 
 		internal override string GetName() { return _gameObject != null ? _gameObject.name : ""; }
 		internal override void SetName(string value) { if (_gameObject != null) _gameObject.name = value; }
 
-		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
 
 		/// <summary>
 		/// Called right after AddComponent attaches a new component (not for Instantiate clones, which copy
@@ -56,20 +50,8 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
 
-		public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(this, routine, null); }
-
-		public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, null, routine); }
-
-		public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null, null); }
-
 		/// <summary> Calls the named method after the delay; the name is looked up when it runs. </summary>
 		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
-
-		public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
-
-		public void CancelInvoke(string methodName) { EngineHost.CancelInvoke(this, methodName); }
-
-		public bool IsInvoking(string methodName) { return EngineHost.IsInvoking(this, methodName); }
 	}
 
 	public class YieldInstruction { }
@@ -98,6 +80,5 @@ namespace UnityEngine
 		internal bool _isDone;
 
 		public bool isDone { get { return _isDone; } }
-		public float progress { get { return _isDone ? 1f : 0f; } }
 	}
 }

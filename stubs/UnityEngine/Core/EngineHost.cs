@@ -327,8 +327,7 @@ namespace UnityEngine
 				}
 				else
 				{
-					// Deactivation stops the object's coroutines, as in Unity.
-					StopCoroutines(mb, null, null);
+					StopCoroutines(mb);
 					if (mb._enableSent)
 					{
 						mb._enableSent = false;
@@ -378,7 +377,7 @@ namespace UnityEngine
 				CollectBehaviours(go.transform, list);
 				foreach (MonoBehaviour mb in list)
 				{
-					StopCoroutines(mb, null, null);
+					StopCoroutines(mb);
 					if (mb._enableSent)
 					{
 						mb._enableSent = false;
@@ -402,7 +401,7 @@ namespace UnityEngine
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null)
 				{
-					StopCoroutines(mb, null, null);
+					StopCoroutines(mb);
 					if (mb._enableSent)
 					{
 						mb._enableSent = false;
@@ -506,30 +505,18 @@ namespace UnityEngine
 			_coroutines.RemoveAll(c => c._done);
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, Coroutine routine, IEnumerator enumerator)
+		/// <summary> Deactivation and destruction stop the object's coroutines, as in Unity. </summary>
+		static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in _coroutines)
 			{
-				if (co._owner != owner) continue;
-				if (routine != null && co != routine) continue;
-				if (enumerator != null && !co._stack.Contains(enumerator)) continue;
-				co._done = true;
+				if (co._owner == owner) co._done = true;
 			}
 		}
 
 		internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
 		{
 			_invokes.Add(new KeyValuePair<MonoBehaviour, KeyValuePair<string, float>>(owner, new KeyValuePair<string, float>(method, Time.time + delay)));
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			_invokes.RemoveAll(e => e.Key == owner && (method == null || e.Value.Key == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return _invokes.Exists(e => e.Key == owner && e.Value.Key == method);
 		}
 
 		static void RunInvokes()

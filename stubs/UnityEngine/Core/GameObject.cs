@@ -78,12 +78,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
-			return all.Length > 0 ? all[0] : default(T);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<T> list = new List<T>();
@@ -96,16 +90,6 @@ namespace UnityEngine
 			if (!includeInactive && !go.activeInHierarchy && !go._isAsset) return;
 			list.AddRange(go.GetComponents<T>());
 			foreach (Transform child in go._transform._children) Collect(child.gameObject, includeInactive, list);
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = _transform; t != null; t = t._parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
 		}
 	}
 }

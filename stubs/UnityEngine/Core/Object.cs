@@ -16,8 +16,6 @@ namespace UnityEngine
 		internal virtual string GetName() { return _name; }
 		internal virtual void SetName(string value) { _name = value; }
 
-		public int GetInstanceID() { return _id; }
-
 		internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o._destroyed; }
 
 		public static implicit operator bool(Object o) { return !IsNull(o); }
@@ -38,17 +36,11 @@ namespace UnityEngine
 		/// <summary> Removed at the end of the frame, as Unity does. </summary>
 		public static void Destroy(Object obj) { EngineHost.ScheduleDestroy(obj); }
 
-		public static void Destroy(Object obj, float t) { EngineHost.ScheduleDestroy(obj); }
-
 		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
 
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { EngineHost.DestroyNow(obj); }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Serialization.Instantiate(original, null); }
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Serialization.Instantiate(original, parent); }
-
-		public static Object Instantiate(Object original) { return Serialization.Instantiate(original, null); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -64,8 +56,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static T FindObjectOfType<T>() where T : Object { return FindObjectOfType(typeof(T)) as T; }
 
 		public static Object[] FindObjectsOfType(Type type)
 		{

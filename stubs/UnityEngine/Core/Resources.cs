@@ -60,8 +60,6 @@ namespace UnityEngine.SceneManagement
 		/// <summary> The scene is built through the host's setup at the end of this frame. </summary>
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return EngineHost.RequestScene(sceneName); }
 
-		public static void LoadScene(string sceneName) { EngineHost.RequestScene(sceneName); }
-
 		public static Scene GetActiveScene() { return new Scene { _name = EngineHost.ActiveSceneName }; }
 	}
 }

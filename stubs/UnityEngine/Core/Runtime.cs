@@ -8,17 +8,14 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get { return deltaTime; } }
 		public static float realtimeSinceStartup { get { return time; } }
 		public static int frameCount { get; internal set; }
 	}
 
 	public static class Screen
 	{
-		public static int width { get; private set; } = 768;
-		public static int height { get; private set; } = 1024;
-
-		public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+		public static int width { get { return 768; } }
+		public static int height { get { return 1024; } }
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
@@ -29,7 +26,6 @@ namespace UnityEngine
 		public static string persistentDataPath { get; internal set; } = "";
 		/// <summary> The game runs as a device build here. </summary>
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
 		public static void Quit()
@@ -44,15 +40,11 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { EngineHost.Print("[log] " + message); }
-		public static void LogWarning(object message) { EngineHost.Print("[warning] " + message); }
 		public static void LogError(object message) { EngineHost.Error(Convert.ToString(message)); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public sealed class HeaderAttribute : Attribute
@@ -64,7 +56,6 @@ namespace UnityEngine
 	public sealed class SpaceAttribute : Attribute
 	{
 		public SpaceAttribute() { }
-		public SpaceAttribute(float height) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

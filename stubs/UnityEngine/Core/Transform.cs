@@ -29,8 +29,6 @@ namespace UnityEngine
 			set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
 		public Vector3 lossyScale { get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); } }
 
 		public Vector3 TransformPoint(Vector3 p)
@@ -97,19 +95,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public int GetSiblingIndex() { return _parent == null ? 0 : _parent._children.IndexOf(this); }
-
-		public void SetSiblingIndex(int index)
-		{
-			if (_parent == null) return;
-			_parent._children.Remove(this);
-			_parent._children.Insert(Mathf.Clamp(index, 0, _parent._children.Count), this);
-		}
-
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
 		public IEnumerator GetEnumerator() { return new List<Transform>(_children).GetEnumerator(); }
 	}
 
@@ -130,15 +115,5 @@ namespace UnityEngine
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
 		public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
 		public Rect rect { get { return new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y); } }
-
-		/// <summary> World corners: bottom left, top left, top right, bottom right. </summary>
-		public void GetWorldCorners(Vector3[] corners)
-		{
-			Rect r = rect;
-			corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
-			corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
-			corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
-			corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
-		}
 	}
 }

@@ -21,11 +21,6 @@ namespace UnityEngine.Events
 
 		public void AddListener(UnityAction call) { _calls.Add(call); }
 
-		public void RemoveListener(UnityAction call) { _calls.Remove(call); }
-
-		/// <summary>Removes the runtime listeners only; the persistent ones stay.</summary>
-		public void RemoveAllListeners() { _calls.Clear(); }
-
 		public void Invoke()
 		{
 			InvokePersistent(null);
@@ -49,11 +44,6 @@ namespace UnityEngine.Events
 		internal override Type DynamicType { get { return typeof(T0); } }
 
 		public void AddListener(UnityAction<T0> call) { _calls.Add(call); }
-
-		public void RemoveListener(UnityAction<T0> call) { _calls.Remove(call); }
-
-		/// <summary>Removes the runtime listeners only; the persistent ones stay.</summary>
-		public void RemoveAllListeners() { _calls.Clear(); }
 
 		public void Invoke(T0 arg0)
 		{

@@ -38,15 +38,6 @@ namespace UnityEngine
         /// <summary>Centre of the shape in local space.</summary>
         public Vector2 offset { get { return _offset; } set { _offset = value; } }
 
-        /// <summary>World-space box around the shape.</summary>
-        public abstract Bounds bounds { get; }
-
-        /// <summary>Whether the world point lies in the shape (false while the collider does not count).</summary>
-        public bool OverlapPoint(Vector2 point)
-        {
-            return Counts && Contains(point);
-        }
-
         internal abstract bool Contains(Vector2 worldPoint);
 
         /// <summary>Takes the sprite's shape, as Unity does when the collider is added beside a SpriteRenderer.</summary>
@@ -65,14 +56,6 @@ namespace UnityEngine
             Vector3 p = transform.InverseTransformPoint(new Vector3(worldPoint.x, worldPoint.y, transform.position.z));
             return new Vector2(p.x, p.y);
         }
-
-        protected Bounds WorldBoundsOf(Vector2[] localPoints)
-        {
-            var world = new Vector3[localPoints.Length];
-            for (int i = 0; i < localPoints.Length; i++)
-                world[i] = transform.TransformPoint(new Vector3(localPoints[i].x + _offset.x, localPoints[i].y + _offset.y, 0f));
-            return Bounds.FromPoints(world);
-        }
     }
 
     public class BoxCollider2D : Collider2D
@@ -80,15 +63,6 @@ namespace UnityEngine
         [SerializeField] Vector2 _size = new Vector2(1f, 1f);
 
         public Vector2 size { get { return _size; } set { _size = value; } }
-
-        public override Bounds bounds
-        {
-            get
-            {
-                float x = _size.x * 0.5f, y = _size.y * 0.5f;
-                return WorldBoundsOf(new[] { new Vector2(-x, -y), new Vector2(x, -y), new Vector2(-x, y), new Vector2(x, y) });
-            }
-        }
 
         internal override bool Contains(Vector2 worldPoint)
         {
@@ -109,8 +83,6 @@ namespace UnityEngine
     {
         [SerializeField] float _radius = 0.5f;
 
-        public float radius { get { return _radius; } set { _radius = value; } }
-
         float WorldRadius()
         {
             Vector3 s = transform.lossyScale;
@@ -121,16 +93,6 @@ namespace UnityEngine
         {
             Vector3 c = transform.TransformPoint(new Vector3(offset.x, offset.y, 0f));
             return new Vector2(c.x, c.y);
-        }
-
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector2 c = WorldCenter();
-                float r = WorldRadius();
-                return new Bounds(new Vector3(c.x, c.y, transform.position.z), new Vector3(r * 2f, r * 2f, 0f));
-            }
         }
 
         internal override bool Contains(Vector2 worldPoint)
@@ -153,15 +115,6 @@ namespace UnityEngine
     public class PolygonCollider2D : Collider2D
     {
         [SerializeField] Vector2[] _points = Pentagon();
-
-        /// <summary>The outline in local space (a copy; set copies too).</summary>
-        public Vector2[] points
-        {
-            get { return (Vector2[])_points.Clone(); }
-            set { _points = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
-        }
-
-        public override Bounds bounds { get { return WorldBoundsOf(_points); } }
 
         internal override bool Contains(Vector2 worldPoint)
         {

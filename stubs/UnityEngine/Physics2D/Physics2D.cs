@@ -33,22 +33,15 @@ namespace UnityEngine
                 .ToArray();
         }
 
-        /// <summary>The topmost collider at the point, or null.</summary>
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
-        {
-            Collider2D[] hits = OverlapPointAll(point, layerMask);
-            return hits.Length == 0 ? null : hits[hits.Length - 1];
-        }
-
         /// <summary>
         /// Only the cast that src makes: a zero direction (or zero distance) hits the colliders at origin,
-        /// in OverlapPointAll's order, each with point = origin and distance 0. A moving ray is not supported.
+        /// in OverlapPointAll's order. A moving ray is not supported.
         /// </summary>
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             if ((direction.x != 0f || direction.y != 0f) && distance != 0f)
                 throw new NotSupportedException("Physics2D.RaycastAll stand-in casts at a point only (zero direction or distance)");
-            return OverlapPointAll(origin, layerMask).Select(c => new RaycastHit2D(c, origin, 0f)).ToArray();
+            return OverlapPointAll(origin, layerMask).Select(c => new RaycastHit2D(c)).ToArray();
         }
 
         static int SortingOrderOf(Collider2D c)
@@ -61,26 +54,14 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         Collider2D _collider;
-        Vector2 _point;
-        float _distance;
 
-        internal RaycastHit2D(Collider2D collider, Vector2 point, float distance)
+        internal RaycastHit2D(Collider2D collider)
         {
             _collider = collider;
-            _point = point;
-            _distance = distance;
         }
 
         /// <summary>null for default(RaycastHit2D), i.e. no hit.</summary>
         public Collider2D collider { get { return _collider; } }
-        public Vector2 point { get { return _point; } }
-        public float distance { get { return _distance; } }
-
-        /// <summary>True when something was hit.</summary>
-        public static implicit operator bool(RaycastHit2D hit)
-        {
-            return hit._collider != null;
-        }
     }
 
     /// <summary>A bit mask of layers (bit n = layer n). Built-in layer names only.</summary>
@@ -89,8 +70,6 @@ namespace UnityEngine
         static readonly string[] _names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 
         int _mask;
-
-        public int value { get { return _mask; } set { _mask = value; } }
 
         public static implicit operator int(LayerMask mask)
         {
@@ -109,19 +88,6 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(layerName)) return -1;
             return Array.IndexOf(_names, layerName);
-        }
-
-        /// <summary>The mask of the named layers; unknown names add nothing.</summary>
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            if (layerNames == null) return 0;
-            foreach (string layerName in layerNames)
-            {
-                int layer = NameToLayer(layerName);
-                if (layer >= 0) mask |= 1 << layer;
-            }
-            return mask;
         }
     }
 }
