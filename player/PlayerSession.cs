@@ -49,25 +49,31 @@ public class PlayerSession
 		if (a.Length == 0 || a[0].StartsWith("#")) return;
 		EngineHost.Print("> " + line.Trim());
 		try { Command(a); }
-		catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) { EngineHost.Print("[player] " + e.Message); }
+		catch (CommandException e) { EngineHost.Print("[player] " + e.Message); }
+	}
+
+	/// <summary> A command the player cannot carry out: a missing argument, an object not found, a number or key that does not parse. </summary>
+	class CommandException : Exception
+	{
+		public CommandException(string message) : base(message) { }
 	}
 
 	void Command(string[] a)
 	{
 		switch (a[0])
 		{
-			case "wait": EngineHost.Run(F(a[1])); break;
-			case "click": Input.Click(Need(a[1])); EngineHost.Step(2); break;
+			case "wait": EngineHost.Run(F(Arg(a, 1))); break;
+			case "click": Input.Click(Need(Arg(a, 1))); EngineHost.Step(2); break;
 			case "tap":
-				Input.PointerDown(new Vector2(F(a[1]), F(a[2])));
+				Input.PointerDown(new Vector2(F(Arg(a, 1)), F(Arg(a, 2))));
 				EngineHost.Step();
 				Input.PointerUp();
 				EngineHost.Step(2);
 				break;
-			case "drag": Drag(Need(a[1]), new Vector2(F(a[2]), F(a[3])), new Vector2(F(a[4]), F(a[5])), a.Length > 6 ? F(a[6]) : 0.5f); break;
-			case "key": Input.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), a[1])); EngineHost.Step(); break;
-			case "scene": EngineHost.LoadScene(a[1]); EngineHost.Step(); break;
-			case "show": Show(a[1]); break;
+			case "drag": Drag(Need(Arg(a, 1)), new Vector2(F(Arg(a, 2)), F(Arg(a, 3))), new Vector2(F(Arg(a, 4)), F(Arg(a, 5))), a.Length > 6 ? F(a[6]) : 0.5f); break;
+			case "key": Input.KeyDown(Key(Arg(a, 1))); EngineHost.Step(); break;
+			case "scene": EngineHost.LoadScene(Arg(a, 1)); EngineHost.Step(); break;
+			case "show": Show(Arg(a, 1)); break;
 			case "tree": foreach (GameObject root in EngineHost.Roots) Tree(root.transform, ""); break;
 			case "prefs": foreach (string pref in PlayerPrefs.Dump()) EngineHost.Print("[pref] " + pref); break;
 			case "quit": _quit = true; break;
@@ -75,12 +81,30 @@ public class PlayerSession
 		}
 	}
 
-	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+	static string Arg(string[] a, int i)
+	{
+		if (i >= a.Length) throw new CommandException(a[0] + ": missing argument " + i);
+		return a[i];
+	}
+
+	static float F(string s)
+	{
+		float value;
+		if (!float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out value)) throw new CommandException("not a number: " + s);
+		return value;
+	}
+
+	static KeyCode Key(string name)
+	{
+		KeyCode key;
+		if (!Enum.TryParse(name, out key)) throw new CommandException("unknown key: " + name);
+		return key;
+	}
 
 	static GameObject Need(string path)
 	{
 		GameObject go = EngineHost.Find(path);
-		if (go == null) throw new ArgumentException("no object at " + path);
+		if (go == null) throw new CommandException("no object at " + path);
 		return go;
 	}
 

@@ -140,6 +140,7 @@ public class MissionController : MonoBehaviour {
         // prefab (10, 0) plus object (100, 50) gives (110, 50).
         obj.anchoredPosition = originalPos + originRect.anchoredPosition;
         obj.localScale = Vector3.zero;
+        obj.DOScale(originalScale, 0.3f);
 
         if (!_listNotAutoPlayDoneEffect.Contains(markObject)) {
             PlayMissionDoneEffect();

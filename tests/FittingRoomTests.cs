@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary> Job 9: the fitting room, played through the player from level 5. </summary>
+/// <summary> The fitting room, played through the player from level 5. </summary>
 public class FittingRoomTests : PlayerTest
 {
 	const string Items = "Canvas/Sidebar/ScrollView/Content/ClothItems/";

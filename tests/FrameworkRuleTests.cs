@@ -25,7 +25,7 @@ public abstract class RuleTest : IDisposable
 	}
 }
 
-/// <summary> The rules the framework classes hold (issue 3). </summary>
+/// <summary> The rules of the resource cache, the sound player and the purchase lock. </summary>
 public class FrameworkRuleTests : RuleTest
 {
 	ResManager.Asset Load(ResManager.Asset asset, bool expectFail = false)

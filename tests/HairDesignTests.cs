@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary> Job 5: the hair design level, played through the player from a fresh start. </summary>
+/// <summary> The hair design level, played through the player from a fresh start. </summary>
 public class HairDesignTests : PlayerTest
 {
 	const string Tools = "Canvas/Bench/Tools/";
@@ -56,6 +56,7 @@ public class HairDesignTests : PlayerTest
 		StartLevel();
 		Assert.Equal(4, Count("[sound] CommonAudio/button_move"));
 		Run(Shampoo);
+		Assert.Equal(Vector3.one, Find(Tools + "MissionDoneMark_Shampoo").transform.localScale);
 		Run(Wash);
 		Run("show Model/WetHair/Back");
 		Assert.True(Printed("[show]   SpriteRenderer enabled=True sprite=HairDesign/WetHair/Back color=RGBA(1.000, 1.000, 1.000, 1.000)"));
@@ -94,6 +95,25 @@ public class HairDesignTests : PlayerTest
 		Assert.Equal(2, PlayerPrefs.GetInt("KEY_HAIR_DESIGN_DATA_INDEX_STYLE"));
 		Assert.Equal(1, SingletonKit<MapData>.Instance.PassedLevelIndex);
 		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void ALockedBenchToolTakesNoClickOrDragUntilItsTurn()
+	{
+		const string Moved = "[sound] CommonAudio/benchbar_move";
+		StartLevel();
+		int moves = Count(Moved);
+		Run("click " + Tools + "Conditioner");
+		Run(Conditioner);
+		Assert.Equal(moves, Count(Moved));
+		Assert.Null(Find(Tools + "MissionDoneMark_Conditioner"));
+		Run(Shampoo);
+		Run(Wash);
+		moves = Count(Moved);
+		Run("click " + Tools + "Conditioner");
+		Assert.Equal(moves + 1, Count(Moved));
+		Run(Conditioner);
+		Assert.NotNull(Find(Tools + "MissionDoneMark_Conditioner"));
 	}
 
 	[Fact]

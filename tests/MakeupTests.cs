@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary> Job 6: the makeup level, played through the player. </summary>
+/// <summary> The makeup level, played through the player. </summary>
 public class MakeupTests : PlayerTest
 {
 	const string Bar = "Canvas/Sidebar/ScrollView/Content/";

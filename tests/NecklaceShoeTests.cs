@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary> Jobs 7 and 8: the necklace and the shoe design, played through the player. </summary>
+/// <summary> The necklace and the shoe design, played through the player. </summary>
 public class NecklaceShoeTests : PlayerTest
 {
 	const string Bar = "Canvas/Sidebar/ScrollView/Content/";

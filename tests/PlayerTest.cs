@@ -20,7 +20,12 @@ public abstract class PlayerTest : IDisposable
 		Game.Start();
 	}
 
-	protected void Run(params string[] commands) { Game.Run(commands); }
+	/// <summary> Runs the commands; each must find its objects and arguments, and the game must report no error. </summary>
+	protected void Run(params string[] commands)
+	{
+		Game.Run(commands);
+		Assert.DoesNotContain(Game.Lines, l => l.StartsWith("[player]") || l.StartsWith("[error]"));
+	}
 
 	protected bool Printed(string text) { return Game.Lines.Any(l => l.Contains(text)); }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary> Job 12: the shared pieces that live in the player's scenes and prefabs, played through the player. </summary>
+/// <summary> The shared pieces that live in the player's scenes and prefabs, played through the player. </summary>
 public class SharedPiecesTests : PlayerTest
 {
 	const string Sticker = "EditView/Sticker/Stickers/Sticker(Clone)";
@@ -103,7 +103,7 @@ public class SharedPiecesTests : PlayerTest
 	}
 }
 
-/// <summary> Job 12: the shared pieces no scene names, each run through its own code on the few objects it needs. </summary>
+/// <summary> The shared pieces no scene names, each run through its own code on the few objects it needs. </summary>
 public class SharedPiecesRuleTests : RuleTest
 {
 	static void Drag(GameObject target, float x1, float y1, float x2, float y2)

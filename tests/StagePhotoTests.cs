@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary> Jobs 10 and 11: the stage design and the photo shoot, played through the player. </summary>
+/// <summary> The stage design and the photo shoot, played through the player. </summary>
 public class StagePhotoTests : PlayerTest
 {
 	const string Bar = "Canvas/Sidebar/ScrollView/Content/";

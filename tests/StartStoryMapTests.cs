@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary> Jobs 1-4: start, home, the open story and the map, played through the player. </summary>
+/// <summary> Start, home, the open story and the map, played through the player. </summary>
 public class StartStoryMapTests : PlayerTest
 {
 	const string Story = "Canvas/Logic/";

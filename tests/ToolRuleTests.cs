@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary> The rules the level tools hold (issue 4). </summary>
+/// <summary> The rules of the paint, collision trigger and drag tools the levels are built from. </summary>
 public class ToolRuleTests : RuleTest
 {
 	// A stroke through canvas pixels of a 100x100 painter at the world origin (screen centre 384,512).
@@ -32,6 +32,7 @@ public class ToolRuleTests : RuleTest
 			mask.SetPixels(Enumerable.Range(0, 10000).Select(i => i % 100 < 50 ? Color.white : Color.clear).ToArray());
 			painter.maskTexture = mask;
 			pen = Build.Empty("Pen", null).AddComponent<ScribbleTool>();
+			pen.gameObject.AddComponent<BoxCollider2D>();
 			pen.transform.position = new Vector3(3f, 3f, 0f);
 			pen._arrayPainter = new[] { painter };
 		});
@@ -73,6 +74,7 @@ public class ToolRuleTests : RuleTest
 			other.transform.position = new Vector3(3f, 0f, 0f);
 			other.AddComponent<BoxCollider2D>().size = Vector2.one;
 			dryer = Build.Empty("Dryer", null).AddComponent<CollisionTriggerTool>();
+			dryer.gameObject.AddComponent<BoxCollider2D>();
 			dryer.transform.position = new Vector3(-3f, 0f, 0f);
 			dryer._arrayTargetRoot = new[] { hair.transform };
 		});

@@ -63,7 +63,7 @@ namespace UnityEngine
 		#endregion
 
 		#region Host API
-		/// <summary>Presses at a screen point; with a target, the events go to it as if the raycast had hit it.</summary>
+		/// <summary>Presses at a screen point; with a target, the events go where a press at the target's own point would send them.</summary>
 		public static void PointerDown(Vector2 screen, GameObject target = null) { Enqueue(Kind.Down, screen, target); }
 
 		public static void PointerMove(Vector2 screen) { Enqueue(Kind.Move, screen, null); }
@@ -109,7 +109,7 @@ namespace UnityEngine
 					if (_pressed) break;
 					_pressed = true;
 					_pressedThisFrame = true;
-					InputModule.Press(screen, action.target);
+					InputModule.Press(screen, action.target, action.target != null ? ScreenPointOf(action.target) : screen);
 					break;
 				case Kind.Up:
 					if (!_pressed) break;

@@ -561,7 +561,11 @@ namespace UnityEngine
 			}
 			ActiveSceneName = name;
 			Action build;
-			if (_scenes.TryGetValue(name, out build)) Load(build);
+			if (_scenes.TryGetValue(name, out build))
+			{
+				try { Load(build); }
+				catch (Exception e) { Error("Scene '" + name + "' couldn't be built: " + e); }
+			}
 			else Error("Scene '" + name + "' couldn't be loaded: the host has no setup for it.");
 			Print("[scene] " + name);
 			op._isDone = true;

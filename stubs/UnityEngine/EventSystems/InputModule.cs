@@ -17,7 +17,7 @@ namespace UnityEngine.EventSystems
 
 		// The press under way, or null while the pointer is up.
 		static PointerEventData _data;
-		// The object the host aimed the press at; it stands for the raycast until the release.
+		// The object the host aimed the press at; the release is seen as it would be for that object.
 		static GameObject _target;
 
 		internal static void Reset()
@@ -27,10 +27,14 @@ namespace UnityEngine.EventSystems
 		}
 
 		#region Pointer
-		internal static void Press(Vector2 screen, GameObject target)
+		/// <summary>
+		/// Presses at a screen point. A target the host names stands for a press at its own point: the
+		/// topmost object there gets it, and nothing does when neither the target nor its children take raycasts there.
+		/// </summary>
+		internal static void Press(Vector2 screen, GameObject target, Vector2 targetScreen)
 		{
 			_target = target;
-			GameObject over = target != null ? target : Raycast(screen);
+			GameObject over = target != null ? RaycastFor(target, targetScreen) : Raycast(screen);
 			PointerEventData data = new PointerEventData();
 			data.position = screen;
 			data.pressPosition = screen;
@@ -78,7 +82,7 @@ namespace UnityEngine.EventSystems
 			if (data == null) return;
 			data.delta = screen - data.position;
 			data.position = screen;
-			GameObject over = _target != null ? _target : Raycast(screen);
+			GameObject over = _target != null ? RaycastFor(_target, screen) : Raycast(screen);
 
 			Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
 			GameObject clickHandler = GetEventHandler<IPointerClickHandler>(over);
@@ -101,35 +105,64 @@ namespace UnityEngine.EventSystems
 		/// <summary>The object under a screen point: the topmost UI Graphic, else the last 2D collider hit.</summary>
 		internal static GameObject Raycast(Vector2 screen)
 		{
+			List<GameObject> hits = RaycastAll(screen);
+			return hits.Count > 0 ? hits[0] : null;
+		}
+
+		/// <summary>
+		/// What a press at the target's point reaches when the target or a child of it is hit there: the topmost
+		/// hit, or off the screen (where nothing is drawn to cover it) that child. Else nothing.
+		/// </summary>
+		static GameObject RaycastFor(GameObject target, Vector2 screen)
+		{
+			bool onScreen = screen.x >= 0f && screen.x <= Screen.width && screen.y >= 0f && screen.y <= Screen.height;
+			List<GameObject> hits = RaycastAll(screen);
+			foreach (GameObject hit in hits)
+			{
+				for (Transform t = hit.transform; t != null; t = t.parent)
+				{
+					if (t == target.transform) return onScreen ? hits[0] : hit;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>Every object under a screen point, topmost first: the UI Graphics, then the 2D colliders.</summary>
+		static List<GameObject> RaycastAll(Vector2 screen)
+		{
+			List<GameObject> hits = new List<GameObject>();
 			Camera camera = Camera.main;
-			if (camera == null) return null;
+			if (camera == null) return hits;
 			Vector3 world = camera.ScreenToWorldPoint(new Vector3(screen.x, screen.y, 0f));
 
 			// Later in hierarchy order is drawn later, so it is on top.
-			GameObject hit = null;
 			foreach (Transform t in ActiveTransforms())
 			{
 				foreach (Graphic graphic in t.GetComponents<Graphic>())
 				{
-					if (graphic.enabled && graphic.raycastTarget && Contains(graphic.rectTransform, world)) hit = t.gameObject;
+					if (graphic.enabled && graphic.raycastTarget && Contains(graphic.rectTransform, world))
+					{
+						hits.Insert(0, t.gameObject);
+						break;
+					}
 				}
 			}
-			if (hit != null) return hit;
 
 			Collider2D[] colliders = Physics2D.OverlapPointAll(world, -1);
-			if (colliders == null) return null;
+			if (colliders == null) return hits;
 			for (int i = colliders.Length - 1; i >= 0; i--)
 			{
 				Collider2D collider = colliders[i];
-				if (collider != null && collider.enabled && collider.gameObject.activeInHierarchy) return collider.gameObject;
+				if (collider != null && collider.enabled && collider.gameObject.activeInHierarchy) hits.Add(collider.gameObject);
 			}
-			return null;
+			return hits;
 		}
 
 		/// <summary>Whether a world point lies in the RectTransform's rect (sizeDelta around the pivot), seen in its own plane.</summary>
 		static bool Contains(RectTransform rectTransform, Vector3 world)
 		{
-			if (rectTransform == null) return false;
+			// A rect scaled to nothing has no area to hit.
+			if (rectTransform == null || rectTransform.lossyScale.x == 0f || rectTransform.lossyScale.y == 0f) return false;
 			Vector3 local = rectTransform.InverseTransformPoint(world);
 			Rect rect = rectTransform.rect;
 			return local.x >= rect.xMin && local.x <= rect.xMax && local.y >= rect.yMin && local.y <= rect.yMax;
