@@ -24,7 +24,8 @@ public abstract class PlayerTest : IDisposable
 	protected void Run(params string[] commands)
 	{
 		Game.Run(commands);
-		Assert.DoesNotContain(Game.Lines, l => l.StartsWith("[player]") || l.StartsWith("[error]"));
+		Assert.DoesNotContain(Game.Lines, l => l.StartsWith("[player]"));
+		Assert.Equal(0, EngineHost.ErrorCount);
 	}
 
 	protected bool Printed(string text) { return Game.Lines.Any(l => l.Contains(text)); }
