@@ -57,11 +57,14 @@ public static class Scaffold
 		return ui;
 	}
 
-	/// <summary> A MissionController counting the given mission objects. </summary>
+	/// <summary> A MissionController counting the given mission objects, with its empty progress bar. </summary>
 	public static MissionController Missions(Transform parent, params GameObject[] missions)
 	{
 		MissionController controller = Build.UI("Missions", parent).gameObject.AddComponent<MissionController>();
 		controller._totalMissionCount = missions.Length;
+		controller._progress = Build.Image("Progress", controller.transform);
+		controller._progress.fillAmount = 0f;
+		controller._progress.raycastTarget = false;
 		return controller;
 	}
 
@@ -127,7 +130,7 @@ public static class Scaffold
 	/// A sticker tool (ToolDecorations): stickers go under "Stickers" in the world and stay only when
 	/// dropped on the area (a UI-layer collider of the given size). Its item prefab is the sticker:
 	/// a sprite with a box collider, SpriteDrag, and ToolEditDrag with its close, scale and rotate
-	/// buttons at the corners (scaling is measured against the scale button's first distance).
+	/// buttons (ToolEditDrag moves them to the sticker's corners when it starts).
 	/// </summary>
 	public static ToolDecorations Stickers(string name, Transform parent, Vector3 areaPosition, Vector2 areaSize)
 	{
@@ -154,9 +157,9 @@ public static class Scaffold
 		SpriteDrag drag = sticker.gameObject.AddComponent<SpriteDrag>();
 		ToolEditDrag edit = sticker.gameObject.AddComponent<ToolEditDrag>();
 		edit._dragTarget = drag;
-		edit._colliderClose = Build.Sprite("Close", sticker.transform, -1f, 1f).gameObject.AddComponent<CircleCollider2D>();
-		edit._colliderScale = Build.Sprite("Scale", sticker.transform, 1f, 1f).gameObject.AddComponent<CircleCollider2D>();
-		edit._colliderRotate = Build.Sprite("Rotate", sticker.transform, 1f, -1f).gameObject.AddComponent<CircleCollider2D>();
+		edit._colliderClose = Build.Sprite("Close", sticker.transform).gameObject.AddComponent<CircleCollider2D>();
+		edit._colliderScale = Build.Sprite("Scale", sticker.transform).gameObject.AddComponent<CircleCollider2D>();
+		edit._colliderRotate = Build.Sprite("Rotate", sticker.transform).gameObject.AddComponent<CircleCollider2D>();
 		return sticker.gameObject;
 	}
 }

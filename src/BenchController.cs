@@ -67,7 +67,7 @@ public class BenchController : MonoBehaviour
 				tool.gameObject.SetActive(true);
 				if (defaultShowToolCount < 0 || i < defaultShowToolCount)
 				{
-					ShowHideSeq.Join(tool.DOAnchorPos(toolSlidePos, _benchItemMoveTime).From().SetEase(Ease.OutBack).SetDelay(toolMoveDelay).OnStart(() => {
+					ShowHideSeq.Join(tool.DOAnchorPos(tool.anchoredPosition + toolSlidePos, _benchItemMoveTime).From().SetEase(Ease.OutBack).SetDelay(toolMoveDelay).OnStart(() => {
 						AudioManager.Instance.PlaySoundEffect(GameResPath.SFX_BUTTON_MOVE_IN, 1f, 0f, true);
 					}));
 				}

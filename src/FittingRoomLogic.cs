@@ -421,7 +421,7 @@ public class FittingRoomLogic : MonoBehaviour
         {
             int maxCount = 2;
             // Counter cycles 1 (play), 2 (skip), then back to 0, so the next call plays again.
-            if (_playSidebarSoundEffectCount > maxCount)
+            if (_playSidebarSoundEffectCount >= maxCount)
             {
                 _playSidebarSoundEffectCount = 0;
             }

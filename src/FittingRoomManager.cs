@@ -54,7 +54,7 @@ public class FittingRoomManager : GameSceneKit
     protected override void ToNextScene()
     {
         // Records this scene as level 5 passed before loading the map.
-        SingletonKit<MapData>.Instance.PassedLevelIndex = 5;
+        SingletonKit<MapData>.Instance.PassedLevelIndex = Mathf.Max(SingletonKit<MapData>.Instance.PassedLevelIndex, 5);
 
         Loading loading = Instantiate(Resources.Load<Loading>("LoadingCustom"));
         loading._nextSceneName = "SceneMap";

@@ -173,6 +173,7 @@ public class HairDesignCurly : MonoBehaviour
         RectTransform target = drag.dragTarget;
         Vector3 tPosition = target.position;
         Vector3 tScale = target.localScale;
+        Quaternion tRotation = target.localRotation;
         RectTransform targetParent = target.parent.GetComponent<RectTransform>();
         // Reparenting to the tool view's "RightFront" layer draws the tool above the hair during
         // the animation; world position and scale are restored after reparenting so it does not
@@ -228,12 +229,13 @@ public class HairDesignCurly : MonoBehaviour
                 mySequenceAction.AppendInterval(0.1f);
                 mySequenceAction.AppendCallback(() =>
                 {
-                    // The tool goes back to its original parent at the recorded world position and
-                    // scale before ReleaseTool sends it home and the trigger targets refresh for
-                    // the new shape.
+                    // The tool goes back to its original parent at the recorded world position,
+                    // scale and rotation before ReleaseTool sends it home and the trigger targets
+                    // refresh for the new shape.
                     target.SetParent(targetParent);
                     target.position = tPosition;
                     target.localScale = tScale;
+                    target.localRotation = tRotation;
                     ReleaseTool(drag);
                     UpdateTriggerTool();
                 });
@@ -274,6 +276,7 @@ public class HairDesignCurly : MonoBehaviour
         RectTransform target = drag.dragTarget;
         Vector3 tPosition = target.position;
         Vector3 tScale = target.localScale;
+        Quaternion tRotation = target.localRotation;
         RectTransform targetParent = target.parent.GetComponent<RectTransform>();
         target.SetParent(_hairCurlyToolView.Find("RightFront"));
         target.position = tPosition;
@@ -323,6 +326,7 @@ public class HairDesignCurly : MonoBehaviour
                     target.SetParent(targetParent);
                     target.position = tPosition;
                     target.localScale = tScale;
+                    target.localRotation = tRotation;
                     ReleaseTool(drag);
                     UpdateTriggerTool();
                 });

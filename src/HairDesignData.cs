@@ -96,9 +96,9 @@ public class HairDesignData : SingletonKit<HairDesignData>
     /// </summary>
     public void Reset()
     {
-        // Assigning to existing keys while iterating Keys is allowed because the key set itself
-        // never changes.
-        foreach (HAIR_TYPE t in _dicHair.Keys) {
+        // Iterates a copy of the keys: assigning to the dictionary while enumerating its own Keys
+        // throws on runtimes that count every write as a change.
+        foreach (HAIR_TYPE t in new List<HAIR_TYPE>(_dicHair.Keys)) {
             int key_hair_index = GetDefaultIndex(t);
             _dicHair[t] = key_hair_index;
         }

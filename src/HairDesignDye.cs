@@ -121,6 +121,7 @@ public class HairDesignDye : MonoBehaviour
 		//记录坐标
 		Vector3 position = target.position;
 		Vector3 scale = target.localScale;
+		Quaternion rotation = target.localRotation;
 		RectTransform targetParent = target.parent.GetComponent<RectTransform>();
 
 		//工具设置父节点 其中可能会有改变position坐标 改变localposition
@@ -173,6 +174,7 @@ public class HairDesignDye : MonoBehaviour
 					//设置回原来的位置
 					target.position = position;
 					target.localScale = scale;
+					target.localRotation = rotation;
 					ReleaseTool (drag);
 				});
 			});
@@ -294,7 +296,7 @@ public class HairDesignDye : MonoBehaviour
 				}
 				obj.cached = true;
 				//将发现设置为当前asset
-				lastAsset = obj;
+				_lashtAsset [lengthName] = obj;
 				b = true;
 			}
 			if(null != callback)

@@ -53,7 +53,7 @@ public class HairDesignManager : GameSceneKit {
 
     protected override void ToNextScene() {
         // Records this level as passed before the map scene loads.
-        SingletonKit<MapData>.Instance.PassedLevelIndex = 1;
+        SingletonKit<MapData>.Instance.PassedLevelIndex = Mathf.Max(SingletonKit<MapData>.Instance.PassedLevelIndex, 1);
 
         Loading _loading = Instantiate(Resources.Load<Loading>("LoadingCustom"));
         _loading._nextSceneName = "SceneMap";

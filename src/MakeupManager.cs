@@ -58,7 +58,7 @@ public class MakeupManager : GameSceneKit
 	protected override void ToNextScene()
 	{
 		// Records level 2 as passed before the map scene loads.
-		SingletonKit<MapData>.Instance.PassedLevelIndex = 2;
+		SingletonKit<MapData>.Instance.PassedLevelIndex = Mathf.Max(SingletonKit<MapData>.Instance.PassedLevelIndex, 2);
 		Loading loading = Instantiate(Resources.Load<Loading>("LoadingCustom"));
 		loading._nextSceneName = "SceneMap";
 	}

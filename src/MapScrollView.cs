@@ -749,7 +749,7 @@ public class MapScrollView : MonoBehaviour,  IBeginDragHandler, IDragHandler, IE
         Vector2 markViewPos = _view.anchoredPosition;
 
         Sequence moveSequence = DOTween.Sequence();
-        moveSequence.Append(_view.DOAnchorPosY(checkPos, 1));
+        moveSequence.Append(_scrollOrientation == SCROLL_ORIENTATION.HORIZONTAL ? _view.DOAnchorPosX(checkPos, 1) : _view.DOAnchorPosY(checkPos, 1));
         
         List<Vector2> listToPos = new List<Vector2>();
         List<float> listMoveTime = new List<float>();

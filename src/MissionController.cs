@@ -82,6 +82,7 @@ public class MissionController : MonoBehaviour {
 
         _listDoneObj.Add(key);
         _currentMissionDone++;
+        UpdateProgress();
        
         if (null != _arrayMilestone && _arrayMilestone.Length > 0) {
             // The milestone event fires at most once per increment, even if a value appears more

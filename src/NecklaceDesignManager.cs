@@ -60,7 +60,7 @@ public class NecklaceDesignManager : GameSceneKit
     protected override void ToNextScene()
     {
         // Marks map level 3 as passed before the loading canvas moves to SceneMap.
-        MapData.Instance.PassedLevelIndex = 3;
+        MapData.Instance.PassedLevelIndex = Mathf.Max(MapData.Instance.PassedLevelIndex, 3);
         var canvasPrefab = Resources.Load<Loading>("LoadingCustom");
         var canvas = GameObject.Instantiate(canvasPrefab);
         canvas._nextSceneName = "SceneMap";

@@ -62,7 +62,7 @@ public class PhotographicManager : GameSceneKit
     protected override void ToNextScene()
     {
         // Marks level 7 as passed on the map before loading the map scene.
-        SingletonKit<MapData>.Instance.PassedLevelIndex = 7;
+        SingletonKit<MapData>.Instance.PassedLevelIndex = Mathf.Max(SingletonKit<MapData>.Instance.PassedLevelIndex, 7);
         Loading loading = Instantiate(Resources.Load<Loading>("LoadingCustom"));
         loading._nextSceneName = "SceneMap";
     }

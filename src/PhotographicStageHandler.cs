@@ -38,11 +38,13 @@ public class PhotographicStageHandler : MonoBehaviour
         // long table
         int longTableIndex = stageData.GetTargetIndex(StageDesignData.TARGET_TYPE.LONG_TABLE);
         // Index 0 is the default for every target, so with no saved long table choice the long
-        // table item url is replaced outright instead of formatted.
+        // table item url is replaced outright; otherwise it is formatted with the long table's index.
         _longTable._asset.url = string.Format(_longTable._asset.url, longTableIndex);
 
         if (longTableIndex <= 0)
             _longTableItem._asset.url = "PhotographicStageHandler/xxx.png";
+        else
+            _longTableItem._asset.url = string.Format(_longTableItem._asset.url, longTableIndex);
 
         // carpet
         _carpet._asset.url = string.Format(_carpet._asset.url, stageData.GetTargetIndex(StageDesignData.TARGET_TYPE.CARPET));

@@ -60,7 +60,7 @@ public class ShoeDesignManager : GameSceneKit
     protected override void ToNextScene()
     {
         // Records this as level 4 passed before the map loads.
-        MapData.Instance.PassedLevelIndex = 4;
+        MapData.Instance.PassedLevelIndex = Mathf.Max(MapData.Instance.PassedLevelIndex, 4);
 
         Loading loading = Instantiate(Resources.Load<Loading>("LoadingCustom"));
         loading._nextSceneName = "SceneMap";

@@ -66,11 +66,15 @@ public class SidebarController : MonoBehaviour
 			}
 		}
 		_hasShowSidebar = isShow;
-		// When in and out spots are equal there is no slide, so the item is placed at once and the
-		// callback is never called.
+		// When in and out spots are equal there is no slide, so the item is placed and the callback
+		// called at once.
 		if (_barInPos.x == _barOutPos.x && _barInPos.y == _barOutPos.y)
 		{
 			CallbackSetShowBar(isShow, item);
+			if (null != callback)
+			{
+				callback(isShow);
+			}
 			return;
 		}
 		float barMoveTime = _barMoveTime;

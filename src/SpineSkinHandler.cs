@@ -43,15 +43,11 @@ public class SpineSkinHandler : MonoBehaviour
 
             if (null != obj.texture)
             {
-                // Resetting the slot from the skin first means the new attachment copies its size
-                // and mesh from the skin's original, not from an earlier swap.
-                _skeleton.SetAttachment(slotName, attachmentName);
-
                 if (_dicCachedAsset.ContainsKey(slotName))
                 {
                     ResManager.Asset oldAsset = _dicCachedAsset[slotName];
-                    // Same URL as the cached one: the asset is kept and nothing new is built. The
-                    // callback is not called.
+                    // Same URL as the cached one: the asset and the slot's image are kept and
+                    // nothing new is built. The callback is not called.
                     if (oldAsset.url == resUrl)
                     {
                         //相同图片不做处理
@@ -66,6 +62,10 @@ public class SpineSkinHandler : MonoBehaviour
                         _dicCachedAsset.Remove(slotName);
                     }
                 }
+
+                // Resetting the slot from the skin first means the new attachment copies its size
+                // and mesh from the skin's original, not from an earlier swap.
+                _skeleton.SetAttachment(slotName, attachmentName);
 
                 //更换图片
                 _dicCachedAsset[slotName] = obj;

@@ -58,7 +58,7 @@ public class StageDesignData : SingletonKit<StageDesignData>
     /// </summary>
     public void Reset()
     {
-        foreach (TARGET_TYPE key in _dicStage.Keys)
+        foreach (TARGET_TYPE key in new List<TARGET_TYPE>(_dicStage.Keys))
         {
             int defVal = GetDefaultIndex(key);
             _dicStage[key] = defVal;

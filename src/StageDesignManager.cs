@@ -53,7 +53,7 @@ public class StageDesignManager : GameSceneKit
     protected override void ToNextScene()
     {
 		// Marks the map progress as level 6 passed before loading the map scene.
-		SingletonKit<MapData>.Instance.PassedLevelIndex = 6;
+		SingletonKit<MapData>.Instance.PassedLevelIndex = Mathf.Max(SingletonKit<MapData>.Instance.PassedLevelIndex, 6);
 
         Loading loading = Instantiate(Resources.Load<Loading>("LoadingCustom"));
         loading._nextSceneName = "SceneMap";

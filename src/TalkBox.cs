@@ -28,12 +28,14 @@ public class TalkBox : MonoBehaviour {
         _talkBox.DOKill();
 
         var t = _talkBox.Find("Text").GetComponent<Text>();
+        // A typing sound still running from an earlier text is stopped, as its typing is killed below.
+        AudioManager.Instance.StopMusicByGUID(_soundTypeID);
         _soundTypeID = AudioManager.Instance.PlayMusic("TalkBox/typewriting", 1f, true, false, true);
 
         t.DOKill();
 
         // Clears the text over 0.1s, then types at 0.04s per character, so 50 characters take 2s;
-        // the looping sound stops only when typing finishes.
+        // the looping sound stops when typing finishes.
         t.DOText(string.Empty, 0.1f)
             .OnComplete(() =>
             {

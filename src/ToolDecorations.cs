@@ -189,7 +189,7 @@ public class ToolDecorations : MonoBehaviour
                     float val = Mathf.Sin(Time.frameCount) * 0.1f;
                     // The sine of the frame count changes x and y by up to ±0.1 each frame, so the
                     // sticker wobbles while outside.
-                    tTF.localScale += new Vector3(val, val, 1.0f);
+                    tTF.localScale += new Vector3(val, val, 0.0f);
                 }
             };
 

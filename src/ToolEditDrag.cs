@@ -66,9 +66,9 @@ public class ToolEditDrag : MonoBehaviour
             _dragTarget = GetComponent<SpriteDrag>();
         }
 
-        referenceDis = (_colliderScale.transform.position - transform.position).magnitude;
-
         FitBtnPos();
+
+        referenceDis = (_colliderScale.transform.position - transform.position).magnitude;
     }
 
     private void Update()

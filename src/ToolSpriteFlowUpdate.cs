@@ -141,6 +141,8 @@ public class ToolSpriteFlowUpdate : MonoBehaviour
                 // 标记是否需要缓存
                 obj.cached = true;
 
+                // A transition still running is finished first, so its end does not hide the new one.
+                _targetTop.DOKill(true);
                 _targetTop.enabled = true;
                 _targetTop.sprite = obj.sprite;
                 _targetTop.SetNativeSize();

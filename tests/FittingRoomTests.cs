@@ -24,6 +24,10 @@ public class FittingRoomTests : PlayerTest
 		Run("scene SceneFittingRoom", "wait 2", "show View/Girl");
 		Assert.True(Printed("hair_1_l=Common/Model/Fragment/hair/1_l/Curl/short(_Game/Filter2D/Sprite Color HSV hue=144.5)"));
 		Assert.True(Printed("ok/dress=Common/Model/Fragment/dress/1 "));
+		// The same image again keeps the one swapped in.
+		Find("View/Girl").GetComponent<SpineSkinHandler>().UpdateSlotImage("ok/dress", "ok/dress/ok", "Common/Model/Fragment/dress/1.png");
+		Run("wait 0.5", "show View/Girl");
+		Assert.Equal(2, Count("ok/dress=Common/Model/Fragment/dress/1 "));
 
 		Run("click " + Items + "3", "wait 0.7", "show View/Bag", "wait 1.5", "show View/Girl");
 		Assert.True(Printed("[show]   SpriteRenderer enabled=True sprite=Bag"));
@@ -42,6 +46,16 @@ public class FittingRoomTests : PlayerTest
 		Assert.True(Printed("[scene] SceneMap"));
 		Assert.True(Printed("[pref] KEY_MODEL_HANDLER_CLOTH_INDEX=3") && Printed("[pref] KEY_MAP_DATA_PASSED_LEVEL_INDEX=5"));
 		Assert.Equal(0, EngineHost.ErrorCount);
+	}
+
+	[Fact]
+	public void ReplayingTheLevelKeepsTheLaterLevelsPassed()
+	{
+		Run("wait 4");
+		SingletonKit<MapData>.Instance.PassedLevelIndex = 6;
+		Run("scene SceneFittingRoom", "wait 2", "click " + Items + "3", "wait 20", "click Canvas/BtnLike", "wait 3", "click UICanvas/BtnNext", "wait 5");
+		Assert.True(Printed("[scene] SceneMap"));
+		Assert.Equal(6, SingletonKit<MapData>.Instance.PassedLevelIndex);
 	}
 
 	[Fact]

@@ -53,10 +53,14 @@ public class HairDesignTests : PlayerTest
 	[Fact]
 	public void WashDryCutCurlDyeAndStyleThenNextSavesTheHairAndPassesLevel1()
 	{
-		StartLevel();
+		// The tools slide up from below the bench, each in its own column.
+		Run("wait 4", "scene SceneHairDesign", "wait 1.2");
+		Assert.Equal(new Vector2(-80f, -400f), ((RectTransform)Find(Tools + "Shower").transform).anchoredPosition);
+		Run("wait 1.8");
 		Assert.Equal(4, Count("[sound] CommonAudio/button_move"));
 		Run(Shampoo);
 		Assert.Equal(Vector3.one, Find(Tools + "MissionDoneMark_Shampoo").transform.localScale);
+		Assert.Equal(1f / 9f, Find("Canvas/Missions/Progress").GetComponent<Image>().fillAmount, 3);
 		Run(Wash);
 		Run("show Model/WetHair/Back");
 		Assert.True(Printed("[show]   SpriteRenderer enabled=True sprite=HairDesign/WetHair/Back color=RGBA(1.000, 1.000, 1.000, 1.000)"));
@@ -76,9 +80,11 @@ public class HairDesignTests : PlayerTest
 		Run(Use("Straight", 519, LeftFront));
 		Run("show " + Hair + "LeftFront/Long");
 		Assert.True(Printed("sprite=HairDesign/Hair/LeftFront/Middle/long "));
+		Assert.Equal(0f, Find(Tools + "Curl").transform.localEulerAngles.z);
 
 		Run("click " + Tools + "Dye", "wait 2", "click " + Colors + "3", "wait 1", "drag Canvas/DyeBrush 564 326 " + RightFront + " 1", "wait 5");
 		Assert.Equal(89.57f, Hue("RightFront", "Middle"));
+		Assert.Equal(0f, Find("Canvas/DyeBrush").transform.localEulerAngles.z);
 		Run("click Canvas/Sidebar/BtnClose", "wait 5", "show UICanvas/BtnNext");
 		Assert.True(Printed("[show] UICanvas/BtnNext: active=True"));
 		Run("click Canvas/Sidebar/ScrollView/Content/Styles/2", "wait 0.5");

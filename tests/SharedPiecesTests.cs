@@ -23,9 +23,16 @@ public class SharedPiecesTests : PlayerTest
 		Run("wait 2.5");
 		Assert.Equal("Hi Jessica, We are having a charity ball next week, will you come?", text.text);
 		Assert.True(Printed("[stop] TalkBox/typewriting"));
+		// A new line while one is still typing stops the earlier typing sound too.
+		TalkBox talk = box.GetComponent<TalkBox>();
+		talk.ShowTalk("A line long enough to be still typing half a second later.");
+		Run("wait 0.5");
+		talk.ShowTalk("Another line.");
+		Run("wait 3");
+		Assert.Equal(Count("[sound] TalkBox/typewriting (loop)"), Count("[stop] TalkBox/typewriting"));
 
 		bool hidden = false;
-		box.GetComponent<TalkBox>().HideTalk(() => hidden = true);
+		talk.HideTalk(() => hidden = true);
 		Run("wait 0.3");
 		Assert.True(hidden);
 		Assert.Equal(Vector3.zero, box.localScale);

@@ -72,7 +72,7 @@ public class StagePhotoTests : PlayerTest
 		ModelHandler.ClothIndex = 2;
 		SingletonKit<MapData>.Instance.PassedLevelIndex = 6;
 		Run("scene ScenePhotographic", "wait 0.5", "show View/Sofa", "show View/Balloon", "show View/LongTableItem");
-		Assert.True(Printed("sprite=StageDesign/Sofa/2 ") && Printed("sprite=StageDesign/Balloon/0 ") && Printed("sprite=StageDesign/LongTableItem "));
+		Assert.True(Printed("sprite=StageDesign/Sofa/2 ") && Printed("sprite=StageDesign/Balloon/0 ") && Printed("sprite=StageDesign/LongTableItem/3 "));
 
 		Run("wait 5.5", "show View/Model", "show Canvas/BtnCapture");
 		Assert.True(Printed("[show] View/Model: active=True position=(1.0, -2.6, 0.0)") && Printed("animation=lv2_pose"));

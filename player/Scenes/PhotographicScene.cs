@@ -31,7 +31,7 @@ public static class PhotographicScene
 		for (int i = 0; i < Items.Length; i++)
 		{
 			ResPreloadKit kit = Build.Sprite(Items[i], view.transform, ItemX[i], i == 4 ? 0f : 1f).gameObject.AddComponent<ResPreloadKit>();
-			kit._asset.url = "StageDesign/" + Items[i] + (i == 4 ? ".png" : "/{0}.png");
+			kit._asset.url = "StageDesign/" + Items[i] + "/{0}.png";
 			Build.Set(logic._stageHandler, "_" + char.ToLower(Items[i][0]) + Items[i].Substring(1), kit);
 		}
 		logic._model = FittingRoomScene.Model("Model", view.transform, -5f, -2.6f, 0.5f);
